@@ -159,15 +159,15 @@ public class GameTests {
 	public void Traffic() {
 		Run(4);
 		Assert.Equal(4, Enemies.Count);
-		Dictionary<MainLogic.Enemy, float> z = Enemies.ToDictionary(en => en, en => en.Obj.transform.position.z);
+		Dictionary<MainLogic.Enemy, (float z, float vel)> was = Enemies.ToDictionary(en => en, en => (en.Obj.transform.position.z, en.Vel));
 		foreach (MainLogic.Enemy en in Enemies) {
 			Assert.Contains(en.Obj.transform.position.x, new[] { -8.5f, -1f, 6.5f });
-			Assert.InRange(z[en] - car.transform.position.z, 95, 405);
+			Assert.InRange(was[en].z - car.transform.position.z, 95, 405);
 			Assert.InRange(en.Vel, 50, 75);
 		}
 		Run(1);
 		foreach (MainLogic.Enemy en in Enemies)
-			Assert.Equal(en.Vel / 32, en.Obj.transform.position.z - z[en], 3);
+			Assert.Equal(was[en].vel / 32, en.Obj.transform.position.z - was[en].z, 0.001);
 		Assert.Equal(4, Enemigos());
 		car.transform.position = new Vector3(-1, -3.487794f, 1000);
 		Run(1);
@@ -192,9 +192,11 @@ public class GameTests {
 	public void Bumps() {
 		Run(2);
 		MainLogic.Enemy rear = Enemies[0], front = Enemies[1];
-		float rearVel = rear.Vel, frontVel = front.Vel;
 		front.Obj.transform.position = new Vector3(100, 0, 1000);
-		rear.Obj.transform.position = new Vector3(100, 0, 997);
+		rear.Obj.transform.position = new Vector3(100, 0, 900);
+		Run(1);
+		float rearVel = rear.Vel, frontVel = front.Vel;
+		rear.Obj.transform.position = new Vector3(100, 0, front.Obj.transform.position.z - 3);
 		Run(1);
 		Assert.Equal((frontVel, rearVel), (rear.Vel, front.Vel));
 	}
