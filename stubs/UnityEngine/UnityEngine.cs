@@ -19,6 +19,7 @@ namespace UnityEngine {
 	public struct Quaternion {
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static readonly Quaternion identity = new Quaternion(0, 0, 0, 1);
 
 		// Unity's order: about z, then x, then y
 		public static Quaternion Euler(Vector3 e) { return Axis(0, 1, 0, e.y) * Axis(1, 0, 0, e.x) * Axis(0, 0, 1, e.z); }
@@ -99,20 +100,14 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		public Vector3 position;
-		Quaternion _rotation = new Quaternion(0, 0, 0, 1);
-
-		// Unity takes new Quaternion(0,0,0,0) as no rotation
-		public Quaternion rotation {
-			get { return _rotation; }
-			set { _rotation = value.w == 0 && value.x == 0 && value.y == 0 && value.z == 0 ? new Quaternion(0, 0, 0, 1) : value; }
-		}
+		public Quaternion rotation = Quaternion.identity;
 
 		// both in the object's own space
 		public void Translate(Vector3 v) {
-			Vector3 d = _rotation * v;
+			Vector3 d = rotation * v;
 			position = new Vector3(position.x + d.x, position.y + d.y, position.z + d.z);
 		}
-		public void Rotate(Vector3 eulers) { _rotation = _rotation * Quaternion.Euler(eulers); }
+		public void Rotate(Vector3 eulers) { rotation = rotation * Quaternion.Euler(eulers); }
 	}
 
 	public class Behaviour : Component {

@@ -75,7 +75,7 @@ public class MainCarController : MonoBehaviour {
 			}
 
 			if(Input.acceleration.y != 0 ){
-	       		transform.rotation = new Quaternion(0,0,0,0);
+	       		transform.rotation = Quaternion.identity;
 	       		transform.Rotate(new Vector3(0, Input.acceleration.y * -30 ,0));
    		    }
 
@@ -94,12 +94,12 @@ public class MainCarController : MonoBehaviour {
 		if(temp.x < -11)
 		{
 			temp.x = -11;
-			transform.rotation = new Quaternion(0,0,0,0);
+			transform.rotation = Quaternion.identity;
 		}
 		if(temp.x > 9)
 		{
 			temp.x = 9;
-			transform.rotation = new Quaternion(0,0,0,0);}
+			transform.rotation = Quaternion.identity;}
 		transform.position = temp;
 		
 		TextScore.text = ((int)_score).ToString();

@@ -104,31 +104,31 @@ public class MainLogic : MonoBehaviour {
 		}
 		switch((int)(Random.value * 9)){
 		case 0:
-			go = (GameObject)Instantiate(EnemyCar1, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar1, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 1:
-			go = (GameObject)Instantiate(EnemyCar2, new Vector3(posX ,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar2, new Vector3(posX ,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 2:
-			go = (GameObject)Instantiate(EnemyCar3, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar3, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 3:
-			go = (GameObject)Instantiate(EnemyCar4, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar4, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 4:
-			go = (GameObject)Instantiate(EnemyCar5, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar5, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 5:
-			go = (GameObject)Instantiate(EnemyCar6, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar6, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 6:
-			go = (GameObject)Instantiate(EnemyCar7, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar7, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 7:
-			go = (GameObject)Instantiate(EnemyCar8, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar8, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 		case 8:
-			go = (GameObject)Instantiate(EnemyCar9, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), new Quaternion(0,0,0,0));
+			go = (GameObject)Instantiate(EnemyCar9, new Vector3(posX,-3.487794f, PlayerCar.transform.position.z), Quaternion.identity);
 			break;
 			}
 	
