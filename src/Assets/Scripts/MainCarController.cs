@@ -88,7 +88,7 @@ public class MainCarController : MonoBehaviour {
 				_speed  = 0 ;
 			}
 		}
-		float _previewDist = transform.position.z;
+		float _previousDist = transform.position.z;
 		transform.Translate(new Vector3(0,0,_speed*Time.deltaTime));
 		Vector3 temp = transform.position;
 		if(temp.x < -11)
@@ -105,7 +105,7 @@ public class MainCarController : MonoBehaviour {
 		TextScore.text = ((int)_score).ToString();
 
 
-		_distTraveled += transform.position.z - _previewDist;
+		_distTraveled += transform.position.z - _previousDist;
 
 		//Update Speeding Up
 		if(_timerShowSpeedUp > 0){
